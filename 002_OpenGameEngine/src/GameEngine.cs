@@ -95,8 +95,9 @@ namespace OpenGameEngine
 
             DrawEventArgs e = new DrawEventArgs(this, time, RenderTarget2D);
 
-            // When no scene is selected, the frame is drawn with no scene content.
-            if (CurrentScene != null)
+            // When no scene is selected, or it is not loaded until its first Update, the frame is
+            // drawn with no scene content.
+            if (CurrentScene != null && CurrentScene.IsLoaded)
                 CurrentScene.Draw(e);
         }
 

@@ -253,13 +253,15 @@ namespace OpenGameEngine.Base
         protected void OnUpdate()
         {
             FrameDelta = (float)clock.Update();
-            // Update is skipped while the elapsed value from clock.Update does not exceed
-            // Config._upsms, but the input history below is still rolled on every tick.
-            if (FrameDelta > Config._upsms)
-                Update(clock);
+            // Update is skipped until more than Config._upsms has passed since the previous
+            // Update; the input history is rolled with each Update.
+            if (clock.ElapseTime - _lastUpdateTime <= Config._upsms)
+                return;
+            _lastUpdateTime = clock.ElapseTime;
+            Update(clock);
 
-            PreviousKeyboardStateInfo = CurrentKeyboardStateInfo;
-            PreviousMouseStateInfo = CurrentMouseStateInfo;
+            PreviousKeyboardStateInfo = CurrentKeyboardStateInfo.Copy();
+            PreviousMouseStateInfo = CurrentMouseStateInfo.Copy();
         }
 
         /// <summary>
@@ -324,6 +326,8 @@ namespace OpenGameEngine.Base
         private bool _drawing = false;
 
         private readonly GameTime clock = new GameTime();
+
+        private double _lastUpdateTime;
 
         private void HandleMouseMove(object sender, MouseEventArgs e)
         {

@@ -17,10 +17,9 @@ namespace OpenGameEngine.Base
         /// <param name="svc">the reference itself</param>
         public void AddService<T>(T svc) 
         {
-            // The key is the runtime type of svc, not T. A service added through an interface type
-            // is only found by its concrete type. Adding the same type twice throws, and a null
-            // svc throws.
-            _services.Add(svc.GetType(), svc);
+            // The key is T, so a service added through an interface type is found by that type.
+            // Adding the same type twice throws.
+            _services.Add(typeof(T), svc);
         }
 
         /// <summary>

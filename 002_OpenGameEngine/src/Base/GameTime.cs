@@ -23,10 +23,9 @@ namespace OpenGameEngine.Base
         /// </summary>
         public void Start()
         {
+            // The reference point is kept, so the first Update after resuming returns the time
+            // since the previous Update, the pause excluded.
             this._stopwatch.Start();
-            // Resets the reference point on every Start, so the first Update after resuming
-            // returns all time recorded since the first start, pauses excluded.
-            this._lastUpdate = 0;
         }
 
         /// <summary>

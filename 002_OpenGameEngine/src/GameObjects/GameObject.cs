@@ -85,7 +85,7 @@ namespace OpenGameEngine.GameObjects
         public virtual RectangleF GetRectangleCollider()
         {
             return new RectangleF(Position.X - CollisionPadding.Left, Position.Y - CollisionPadding.Top,
-                CollisionPadding.Width, CollisionPadding.Height);
+                CollisionPadding.Left + CollisionPadding.Right, CollisionPadding.Top + CollisionPadding.Bottom);
         }
     }
 }

@@ -22,5 +22,12 @@ namespace OpenGameEngine.Input
             else
                 _keys.Remove(key);
         }
+
+        internal KeyboardStateInfo Copy()
+        {
+            KeyboardStateInfo copy = new KeyboardStateInfo();
+            copy._keys.UnionWith(_keys);
+            return copy;
+        }
     }
 }

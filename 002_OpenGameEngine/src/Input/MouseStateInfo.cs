@@ -55,5 +55,10 @@ namespace OpenGameEngine.Input
         {
             this.MouseLocation = val;
         }
+
+        internal MouseStateInfo Copy()
+        {
+            return (MouseStateInfo)MemberwiseClone();
+        }
     }
 }
