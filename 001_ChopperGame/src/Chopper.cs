@@ -16,7 +16,7 @@ namespace ChopperGame
         /// </summary>
         float MaxVelocity;
         int Width, Height;
-        OpenGameEngine.Vector2 PlayerPosition;
+        SharpDX.Vector2 PlayerPosition;
         bool Menu;
         /// <summary>
         /// The power usage by the player, determines if the player is accellerating or not.
@@ -33,11 +33,11 @@ namespace ChopperGame
         /// <summary>
         /// The size of the entity.
         /// </summary>
-        public OpenGameEngine.SizeF Size
+        public System.Drawing.SizeF Size
         {
             get
             {
-                return new OpenGameEngine.SizeF(Width, Height);
+                return new System.Drawing.SizeF(Width, Height);
             }
         }
 
@@ -48,20 +48,20 @@ namespace ChopperGame
         /// <summary>
         /// The actual bounds of the player.
         /// </summary>
-        public OpenGameEngine.RectangleF ActualBounds
+        public SharpDX.RectangleF ActualBounds
         {
             get
             {
                 // Built from Position and the fixed Size, so these bounds follow the chopper as Y
                 // changes.
-                return new OpenGameEngine.RectangleF(Position, Size);
+                return new SharpDX.RectangleF(Position.X, Position.Y, Size.Width, Size.Height);
             }
         }
 
         /// <summary>
         /// The position of the player.
         /// </summary>
-        public override OpenGameEngine.Vector2 Position
+        public override SharpDX.Vector2 Position
         {
             get
             {
@@ -102,7 +102,7 @@ namespace ChopperGame
             AcceptsMouseInput = true;
 
             // These values reset every flight field, so calling Load again restarts the chopper.
-            Position = new OpenGameEngine.Vector2(120, 282);
+            Position = new SharpDX.Vector2(120, 282);
             Acceleration = 0.4f;
             BladeCounter = 0;
             BladeSpeed = 5;

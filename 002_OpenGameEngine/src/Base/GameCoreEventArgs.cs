@@ -42,5 +42,17 @@ namespace OpenGameEngine.Base
         {
             this.Target = target;
         }
+
+        /// <summary>
+        /// Draws the image stretched over the rectangle.
+        /// </summary>
+        public void DrawImage(OpenGameEngine.Drawing.Bitmap image, SharpDX.RectangleF rectangle)
+        {
+            using (Bitmap bitmap = new Bitmap(Target, new SharpDX.Size2(image.Width, image.Height)))
+            {
+                bitmap.CopyFromMemory(image.Pixels, image.Width * 4);
+                Target.DrawBitmap(bitmap, rectangle, 1.0f, BitmapInterpolationMode.Linear);
+            }
+        }
     }
 }

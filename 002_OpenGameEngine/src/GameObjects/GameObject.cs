@@ -21,7 +21,7 @@ namespace OpenGameEngine.GameObjects
         /// <summary>
         /// The two dimmensional location of the gameObject in it's World.
         /// </summary>
-        public Vector2 Position { get; set; }
+        public virtual Vector2 Position { get; set; }
 
         /// <summary>
         ///     The overal scale of the Sprite, this will affect both horizontally and vertically
@@ -32,6 +32,12 @@ namespace OpenGameEngine.GameObjects
         public bool Enabled { get; set; }
         public bool IsLoaded { get; set; }
         public string Name { get; set; }
+
+        /// <summary>
+        /// Whether the game hands this object its keys and mouse buttons.
+        /// </summary>
+        public bool AcceptsKeyboardInput { get; set; }
+        public bool AcceptsMouseInput { get; set; }
 
         public float CollisionRadius
         {
@@ -79,6 +85,22 @@ namespace OpenGameEngine.GameObjects
         }
 
         public virtual void Input()
+        {
+        }
+
+        public virtual void MouseDown(GameCoreEventArgs e, System.Windows.Forms.MouseButtons button)
+        {
+        }
+
+        public virtual void MouseUp(GameCoreEventArgs e, System.Windows.Forms.MouseButtons button)
+        {
+        }
+
+        public virtual void KeyDown(GameCoreEventArgs e, System.Windows.Forms.Keys key)
+        {
+        }
+
+        public virtual void KeyUp(GameCoreEventArgs e, System.Windows.Forms.Keys key)
         {
         }
 
