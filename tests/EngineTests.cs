@@ -176,13 +176,15 @@ namespace OpenGameEngine.Tests
                     return false;
                 }
                 seen.Add(second.IsLoaded);
+                game.CurrentScene = null;
+                seen.Add(game.SceneName);
                 game.Scenes.Clear();
                 return true;
             };
 
             game.Run(new GameConfiguration { UpdatesPerSecond = 200 });
 
-            Assert.Equal(new object[] { true, false, second, "second", true }, seen);
+            Assert.Equal(new object[] { true, false, second, "second", true, null }, seen);
             Assert.Null(first.Name);
             Assert.Null(second.Name);
         }

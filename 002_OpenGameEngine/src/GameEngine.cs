@@ -65,8 +65,8 @@ namespace OpenGameEngine
                 {
                     _currScene = value;
                     // This writes the backing field, not SceneName, so the two setters do not call
-                    // each other in a loop.
-                    _sceneName = _currScene.Name;
+                    // each other in a loop. With no current scene there is no name either.
+                    _sceneName = _currScene?.Name;
                 }
             }
         }
