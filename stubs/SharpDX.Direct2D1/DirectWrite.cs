@@ -13,13 +13,18 @@ namespace SharpDX.DirectWrite
     /// <summary>
     /// A font family and a size in pixels.
     /// </summary>
-    public class TextFormat
+    public class TextFormat : IDisposable
     {
         internal readonly System.Drawing.Font Font;
 
         public TextFormat(Factory factory, string fontFamilyName, float fontSize)
         {
             Font = new System.Drawing.Font(fontFamilyName, fontSize, System.Drawing.GraphicsUnit.Pixel);
+        }
+
+        public void Dispose()
+        {
+            Font.Dispose();
         }
     }
 
@@ -32,7 +37,7 @@ namespace SharpDX.DirectWrite
     /// <summary>
     /// A text laid out in a format within a maximum size; Metrics holds the size it takes.
     /// </summary>
-    public class TextLayout
+    public class TextLayout : IDisposable
     {
         public TextMetrics Metrics { get; private set; }
 
@@ -45,6 +50,13 @@ namespace SharpDX.DirectWrite
                 System.Drawing.SizeF size = graphics.MeasureString(text, textFormat.Font, layoutArea);
                 Metrics = new TextMetrics { Width = size.Width, Height = size.Height };
             }
+        }
+
+        /// <summary>
+        /// Nothing is held once the text is measured.
+        /// </summary>
+        public void Dispose()
+        {
         }
     }
 }

@@ -196,6 +196,8 @@ namespace OpenGameEngine.Hud
                 {
                     size = ProposedSize;
                 }
+                layout.Dispose();
+                format.Dispose();
 
                 // Here Position is an offset from the window centre. With an 800x600 window, a
                 // 100x20 text and Position (0,0), the label's top-left corner lands at (350, 290).
@@ -250,9 +252,11 @@ namespace OpenGameEngine.Hud
                 e.Target.FillRectangle((SharpDX.RectangleF)ActualBounds, backBrush);
                 e.Target.DrawText(Text, format, textRectangle, textBrush);
 
-                // Brushes are created on every draw and released here.
+                // Brushes, the format and the layout are created on every draw and released here.
                 textBrush.Dispose();
                 backBrush.Dispose();
+                layout.Dispose();
+                format.Dispose();
             }
         }
 
