@@ -106,6 +106,7 @@ namespace ChopperGame
             Acceleration = 0.4f;
             BladeCounter = 0;
             BladeSpeed = 5;
+            HelicopterIndex = 0;
             HelicopterImages = new OpenGameEngine.Drawing.Bitmap[4];
             Width = 73;
             Height = 36;
