@@ -3,7 +3,7 @@ using Ionic.Zip;
 
 namespace OpenGameEngine.Helper
 {
-    public class Zip
+    public class Zip : System.IDisposable
     {
         private ZipFile content;
         public Zip(string path)
@@ -21,6 +21,14 @@ namespace OpenGameEngine.Helper
             // nothing.
             ms.Position = 0;
             return ms;
+        }
+
+        /// <summary>
+        /// Closes the archive file, which stays open for Extract until then.
+        /// </summary>
+        public void Dispose()
+        {
+            content.Dispose();
         }
     }
 }
