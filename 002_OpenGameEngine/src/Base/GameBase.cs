@@ -253,9 +253,9 @@ namespace OpenGameEngine.Base
         protected void OnUpdate()
         {
             FrameDelta = (float)clock.Update();
-            // Update is skipped until more than Config._upsms has passed since the previous
-            // Update; the input history is rolled with each Update.
-            if (clock.ElapseTime - _lastUpdateTime <= Config._upsms)
+            // Update is skipped until more than Config._secondsPerUpdate has passed since the
+            // previous Update; the input history is rolled with each Update.
+            if (clock.ElapseTime - _lastUpdateTime <= Config._secondsPerUpdate)
                 return;
             _lastUpdateTime = clock.ElapseTime;
             Update(clock);

@@ -45,7 +45,7 @@ namespace OpenGameEngine.Base
         /// Seconds per update, kept in step with UpdatesPerSecond; at 60 updates this is about
         /// 0.0167.
         /// </summary>
-        internal double _upsms = 1.0 / 60;
+        internal double _secondsPerUpdate = 1.0 / 60;
 
         private int _ups = 60;
 
@@ -81,7 +81,7 @@ namespace OpenGameEngine.Base
                 this._ups = value;
                 // Floating-point division, so zero yields infinity instead of throwing; 30 gives
                 // about 0.0333 seconds.
-                this._upsms = 1.0 / this._ups;
+                this._secondsPerUpdate = 1.0 / this._ups;
             }
         }
     }
